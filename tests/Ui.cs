@@ -2,7 +2,6 @@ using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Diagnostics;
-using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
@@ -19,11 +18,8 @@ namespace BouyomiDiscord.Tests
     /// </summary>
     static class Ui
     {
-        // Captions of the dialogs answered so far, and the answer given to the next ones.
+        // Captions of the dialogs answered so far; each is answered Yes (or OK).
         public static readonly ConcurrentQueue<string> Captions = new ConcurrentQueue<string>();
-        public static DialogResult Answer = DialogResult.Yes;
-
-        public static readonly List<string> Dirs = new List<string>();
 
         static Control uiThread;
 
@@ -53,12 +49,21 @@ namespace BouyomiDiscord.Tests
             while (true)
             {
                 Thread.Sleep(50);
-                foreach (Form dialog in Application.OpenForms.Cast<Form>().ToArray())
+                Form[] forms;
+                try
+                {
+                    forms = Application.OpenForms.Cast<Form>().ToArray();
+                }
+                catch (InvalidOperationException)
+                {
+                    continue; // the UI thread changed the list meanwhile
+                }
+                foreach (Form dialog in forms)
                 {
                     if (!(dialog is MainForm) && dialog.IsHandleCreated && answered.Add(dialog))
                     {
                         Captions.Enqueue(dialog.Text);
-                        dialog.BeginInvoke(new MethodInvoker(() => { dialog.DialogResult = Answer; }));
+                        dialog.BeginInvoke(new MethodInvoker(() => { dialog.DialogResult = DialogResult.Yes; }));
                     }
                 }
             }
@@ -123,14 +128,6 @@ namespace BouyomiDiscord.Tests
                 Assert.True(watch.Elapsed.TotalSeconds < seconds, "timed out");
                 Thread.Sleep(50);
             }
-        }
-
-        public static string NewDir()
-        {
-            string dir = Path.Combine(Path.GetTempPath(), "BouyomiDiscordTest_" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(dir);
-            Dirs.Add(dir);
-            return dir;
         }
     }
 }

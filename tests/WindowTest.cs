@@ -1,14 +1,11 @@
-using NAudio.Wave;
 using System;
+using System.Collections.Generic;
 using System.Configuration;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net.Sockets;
-using System.Reflection;
-using System.Threading;
 using System.Windows.Forms;
-using Xunit;
 
 namespace BouyomiDiscord.Tests
 {
@@ -18,6 +15,8 @@ namespace BouyomiDiscord.Tests
     /// </summary>
     public abstract class WindowTest : IDisposable
     {
+        static readonly List<string> dirs = new List<string>();
+
         public const string ValidToken = "MTIzNDU2Nzg5.abc.def"; // base64 of "123456789"
 
         protected WindowTest()
@@ -26,7 +25,6 @@ namespace BouyomiDiscord.Tests
             {
                 Properties.Settings.Default[setting.Name] = Convert.ChangeType(setting.DefaultValue, setting.PropertyType);
             }
-            Ui.Answer = DialogResult.Yes;
         }
 
         public void Dispose()
@@ -36,17 +34,25 @@ namespace BouyomiDiscord.Tests
                 Ui.Close(form);
             }
             StopBouyomiChan();
-            foreach (string dir in Ui.Dirs)
+            foreach (string dir in dirs)
             {
                 Directory.Delete(dir, true);
             }
-            Ui.Dirs.Clear();
+            dirs.Clear();
+        }
+
+        public static string NewDir()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "BouyomiDiscordTest_" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            dirs.Add(dir);
+            return dir;
         }
 
         /// <summary>The BouyomiChan stand-in copied into an install folder of its own.</summary>
         public static string NewBouyomiChan(bool withPlugin)
         {
-            string dir = Ui.NewDir();
+            string dir = NewDir();
             File.Copy(Path.Combine("BouyomiChan", "BouyomiChan"), Path.Combine(dir, "BouyomiChan"));
             if (withPlugin)
             {
@@ -67,7 +73,7 @@ namespace BouyomiDiscord.Tests
         /// <summary>A Discord stand-in server with three voice channels, ids in file order.</summary>
         public static string NewDiscordServer()
         {
-            string dir = Ui.NewDir();
+            string dir = NewDir();
             File.WriteAllLines(Path.Combine(dir, "guild.txt"), new[] { "テストサーバ", "雑談", "ゲーム", "AFK" });
             Environment.SetEnvironmentVariable("DISCORD_STANDIN_DIR", dir);
             Properties.Settings.Default.DISCORD_BOT_TOKEN = ValidToken;
