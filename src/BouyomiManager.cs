@@ -127,7 +127,7 @@ namespace BouyomiDiscord
                 return;
             }
             // Reached only after IsLibraryInstalled succeeded, so the destination plugin file
-            // exists here; the bundled copy must also exist or FileInfo.Length throws.
+            // exists here; a missing bundled copy counts as not valid.
             if (false == IsValidLibraryInstalled())
             {
                 parent.Log("棒読み連携", "棒読みちゃん側に導入されている連携プラグインが古い可能性があります。再インストールをしてください。",
@@ -153,6 +153,10 @@ namespace BouyomiDiscord
             FileInfo fi = new FileInfo(Properties.Settings.Default.BOUYOMI_EXE_PATH);
             string destFile = Path.Combine(fi.DirectoryName, @"Plugin_BouyomiBridge.dll");
             string srcFile = GetPluginLocalPath();
+            if (!File.Exists(srcFile))
+            {
+                return false;
+            }
 
             // サイズ一致の確認
             long destSize = new FileInfo(destFile).Length;
@@ -179,9 +183,8 @@ namespace BouyomiDiscord
 
         private string GetPluginLocalPath()
         {
-            // Relative to the current working directory, not the EXE folder, so the result depends
-            // on how the program was started.
-            string pluginDir = Path.Combine(Environment.CurrentDirectory, @"bouyomiPlugin");
+            // Relative to the EXE folder, whatever the working directory the program was started in.
+            string pluginDir = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, @"bouyomiPlugin");
             return Path.Combine(pluginDir, @"Plugin_BouyomiBridge.dll");
         }
 
@@ -237,6 +240,11 @@ namespace BouyomiDiscord
             string sourceFilePath = GetPluginLocalPath();
             FileInfo fi = new FileInfo(exePath);
             string destFilePath = Path.Combine(fi.DirectoryName, @"Plugin_BouyomiBridge.dll");
+            if (!File.Exists(sourceFilePath))
+            {
+                MessageBox.Show("【棒読み連携】インストールする連携プラグインが見つかりません。\n" + sourceFilePath, "確認", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                return;
+            }
             // Overwrites any existing plugin; the user already confirmed the overwrite above.
             File.Copy(sourceFilePath, destFilePath, true);
 
@@ -274,9 +282,9 @@ namespace BouyomiDiscord
                 string url = @"http://localhost:" + Properties.Settings.Default.BOUYOMI_LINK_PORT.ToString() + @"/?text=" + urlEncoded;
                 using (HttpClient client = new HttpClient())
                 {
-                    // The HTTP status is not checked, so an error body would be passed on as if it
-                    // were a file name.
-                    fileName = (await client.GetAsync(url)).Content.ReadAsStringAsync().Result;
+                    // An error status is thrown and reported below instead of being passed on as a
+                    // file name.
+                    fileName = (await client.GetAsync(url)).EnsureSuccessStatusCode().Content.ReadAsStringAsync().Result;
                 }
 
                 // サウンドファイル生成完了

@@ -197,10 +197,9 @@ namespace BouyomiDiscord
 
                 // 既に接続済みのVC接続をクローズする
                 CloseDiscordAudioStream();
-                // These closes are async void and are not awaited, so the old voice disconnect may
-                // still be running when the new connect starts.
                 CloseDiscordAudioClient();
-                CloseDiscordVoiceChannel();
+                // The old voice disconnect is awaited, so it is over before the new connect starts.
+                await CloseDiscordVoiceChannel();
                 UpdateStatus(StatusList.CONNECTED_SERVER);
 
                 // 別チャンネル接続への切替でない場合はここで終了
@@ -283,8 +282,9 @@ namespace BouyomiDiscord
                 daStream.FlushAsync();
                 daStream.Flush();
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                parent.Log("Discord連携", "音声の送信に失敗しました。: " + ex.Message);
                 // The stream is dropped after a failure so that the next SendSound creates a new
                 // one.
                 if (daStream != null)
@@ -352,7 +352,8 @@ namespace BouyomiDiscord
         {
             CloseDiscordAudioStream();
             CloseDiscordAudioClient();
-            CloseDiscordVoiceChannel();
+            // The reset does not wait for the voice disconnect.
+            _ = CloseDiscordVoiceChannel();
             CloseDiscordSocketClient();
         }
 
@@ -376,7 +377,7 @@ namespace BouyomiDiscord
             ac = null;
         }
 
-        private async void CloseDiscordVoiceChannel()
+        private async Task CloseDiscordVoiceChannel()
         {
             if (vc == null)
             {
@@ -389,17 +390,20 @@ namespace BouyomiDiscord
 
         private async void CloseDiscordSocketClient()
         {
-            if (dc == null)
+            // The client is taken out of the field at once, so a client created by a reconnect
+            // meanwhile is not closed here.
+            DiscordSocketClient client = dc;
+            dc = null;
+            if (client == null)
             {
                 return;
             }
 
-            try { await dc.StopAsync(); }
+            try { await client.StopAsync(); }
             catch (Exception e) { System.Console.WriteLine(e.Message); }
 
             int count = 0;
-            // Waits at most about 500 × 10 ms = 5 seconds for the disconnect; dc may become null
-            // meanwhile because this method runs concurrently.
+            // Waits at most about 500 × 10 ms = 5 seconds for the disconnect.
             while (true)
             {
                 count++;
@@ -407,7 +411,7 @@ namespace BouyomiDiscord
                 {
                     break;
                 }
-                if (dc == null || dc.ConnectionState == ConnectionState.Disconnected)
+                if (client == null || client.ConnectionState == ConnectionState.Disconnected)
                 {
                     break;
                 }
@@ -415,9 +419,9 @@ namespace BouyomiDiscord
             }
 
             count = 0;
-            if (dc != null)
+            if (client != null)
             {
-                try { await dc.LogoutAsync(); }
+                try { await client.LogoutAsync(); }
                 catch (Exception e) { System.Console.WriteLine(e.Message); }
 
                 // Same 5-second limit for logout.
@@ -428,7 +432,7 @@ namespace BouyomiDiscord
                     {
                         break;
                     }
-                    if (dc == null || dc.LoginState == LoginState.LoggedOut)
+                    if (client == null || client.LoginState == LoginState.LoggedOut)
                     {
                         break;
                     }
@@ -436,12 +440,11 @@ namespace BouyomiDiscord
                 }
             }
 
-            if (dc != null)
+            if (client != null)
             {
-                try { dc.Dispose(); }
+                try { client.Dispose(); }
                 catch (Exception e) { System.Console.WriteLine(e.Message); }
             }
-            dc = null;
         }
 
         // LOGのイベント処理

@@ -57,6 +57,7 @@ namespace BouyomiDiscord
             //メッセージの作成
             string time = DateTime.Now.ToString("yyyyMMddHHmmss");
             string filename = "exception_" + time + ".txt";
+            bool isSaved = false;
 
             //ファイルへの保存
             try
@@ -71,16 +72,18 @@ namespace BouyomiDiscord
                     sw.WriteLine(ex.StackTrace);
                     sw.Flush();
                 }
+                isSaved = true;
             }
             catch (Exception)
             {
                 //エラーの記録自体に失敗
             }
-            // Built even if writing failed, so the message may name a file that does not exist.
             FileInfo fi = new FileInfo(filename);
 
-            //ユーザへ通知
-            MessageBox.Show("想定外のエラーが発生したため、アプリケーションを終了します。\r\n\r\nエラー内容を " + fi.FullName + " に保存しました。\r\n開発元にご連絡いただき、指示に従いエラー内容ファイルをお渡しください。\r\n", "エラー", MessageBoxButtons.OK, MessageBoxIcon.Error);
+            //ユーザへ通知 (保存に失敗した場合はエラー内容を画面に出す)
+            string detail = isSaved ? "エラー内容を " + fi.FullName + " に保存しました。\r\n開発元にご連絡いただき、指示に従いエラー内容ファイルをお渡しください。\r\n"
+                                    : "エラー内容の保存に失敗しました。\r\nエラー内容: " + ex.Message + "\r\n";
+            MessageBox.Show("想定外のエラーが発生したため、アプリケーションを終了します。\r\n\r\n" + detail, "エラー", MessageBoxButtons.OK, MessageBoxIcon.Error);
             // Exit only closes the message loop; when called from the AppDomain handler the
             // runtime may still terminate the process on its own.
             Application.Exit();//強制終了

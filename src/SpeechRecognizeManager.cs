@@ -114,7 +114,14 @@ namespace BouyomiDiscord
         /// </summary>
         private void Wv_NavigationCompleted(object sender, CoreWebView2NavigationCompletedEventArgs e)
         {
-            // Any completed navigation, including a failed or repeated one, resets the state to
+            // A failed navigation leaves the page without its scripts, so recognition cannot be used.
+            if (!e.IsSuccess)
+            {
+                UpdateStatus(StatusList.DISABLE);
+                parent.Log("音声認識", "音声認識アプリケーションの読み込みに失敗しました。音声認識は利用できません。: " + e.WebErrorStatus, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                return;
+            }
+            // Any completed navigation, including a repeated one, resets the state to
             // WAITING_START, even during recognition.
             UpdateStatus(StatusList.WAITING_START);
             parent.Log("音声認識", "音声認識アプリケーション読み込み完了");

@@ -84,6 +84,8 @@ namespace BouyomiDiscord.Tests
         {
             Properties.Settings.Default.BOUYOMI_RUN_ON_LOGIN = true;
             Properties.Settings.Default.BOUYOMI_EXE_PATH = NewBouyomiChan(true);
+            // Started from another folder, as from a shortcut; Dispose goes back.
+            Environment.CurrentDirectory = NewDir();
             MainForm form = Ui.Start();
             Assert.Single(Process.GetProcessesByName("BouyomiChan"));
             Ui.WaitFor(() => Ui.Text(form, "lblBouyomiStatus") == "状態: 起動中", 5);
@@ -113,6 +115,13 @@ namespace BouyomiDiscord.Tests
             Ui.Click(form, "btnDisconnectServer");
             Ui.WaitFor(() => Ui.Text(form, "lblDiscordStatus") == "状態: 切断中");
             Assert.Empty(Ui.Get<ComboBox>(form, "cbVoiceChannel").Items);
+
+            // Reconnected while the old client's close still waits for its logout.
+            Ui.Click(form, "btnConnectServer");
+            Ui.WaitFor(() => Ui.Get<ComboBox>(form, "cbVoiceChannel").Items.Count == 3);
+            Thread.Sleep(6000); // longer than the close's waits
+            JoinVC(form, "雑談");
+            Ui.WaitFor(() => Ui.Text(form, "lblDiscordStatus") == "状態: VC接続済");
         }
 
         [Fact]
@@ -130,8 +139,12 @@ namespace BouyomiDiscord.Tests
             Ui.WaitFor(() => Ui.Text(form, "lblCurrentVC") == "VC: ");
             Assert.Equal("状態: サーバ接続済", Ui.Text(form, "lblDiscordStatus"));
 
+            // An unknown name leaves the joined channel and joins none.
+            JoinVC(form, "雑談");
+            Ui.WaitFor(() => Ui.Text(form, "lblCurrentVC") == "VC: 雑談");
             Ui.OnUi(form, () => form.discord.ConnectVC("存在しない"));
-            Assert.Contains("不明なボイスチャットチャネル", Ui.Text(form, "tbLog"));
+            Ui.WaitFor(() => Ui.Text(form, "tbLog").Contains("不明なボイスチャットチャネル"));
+            Assert.Equal("状態: サーバ接続済", Ui.Text(form, "lblDiscordStatus"));
         }
 
         [Fact]

@@ -30,6 +30,7 @@ namespace BouyomiDiscord.Tests
         [InlineData("no plugin", "連携プラグインが導入されていないため")]
         [InlineData("other size", "連携プラグインが古い可能性があります")]
         [InlineData("other version", "連携プラグインが古い可能性があります")]
+        [InlineData("no bundled plugin", "連携プラグインが古い可能性があります")]
         public void AutoStart_IsStoppedByItsChecks(string setup, string message)
         {
             string exe = setup == "no path" ? "" : NewBouyomiChan(setup != "no plugin");
@@ -59,7 +60,23 @@ namespace BouyomiDiscord.Tests
             Properties.Settings.Default.BOUYOMI_RUN_ON_LOGIN = true;
             Properties.Settings.Default.BOUYOMI_EXE_PATH = exe;
 
-            MainForm form = Ui.Start();
+            string bundled = Path.Combine("bouyomiPlugin", "Plugin_BouyomiBridge.dll");
+            if (setup == "no bundled plugin")
+            {
+                File.Move(bundled, bundled + ".away");
+            }
+            MainForm form;
+            try
+            {
+                form = Ui.Start();
+            }
+            finally
+            {
+                if (setup == "no bundled plugin")
+                {
+                    File.Move(bundled + ".away", bundled);
+                }
+            }
             Assert.Contains(message, Ui.Text(form, "tbLog"));
             Assert.Equal(setup == "running" ? 1 : 0, Process.GetProcessesByName("BouyomiChan").Length);
         }

@@ -34,6 +34,7 @@ namespace BouyomiDiscord.Tests
                 Ui.Close(form);
             }
             StopBouyomiChan();
+            Environment.CurrentDirectory = AppDomain.CurrentDomain.BaseDirectory;
             foreach (string dir in dirs)
             {
                 Directory.Delete(dir, true);

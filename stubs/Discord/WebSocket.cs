@@ -61,6 +61,8 @@ namespace Discord.WebSocket
         {
             LoginState = LoginState.LoggedOut;
             await Raise(LoggedOut, h => h());
+            // サービスへの要求と同じく、完了の応答には時間がかかる
+            await Task.Delay(500);
         }
 
         public void Dispose()
@@ -141,9 +143,10 @@ namespace Discord.WebSocket
             return Task.FromResult<IAudioClient>(new AudioClient(Path.Combine(dir, Name + ".pcm")));
         }
 
-        public Task DisconnectAsync()
+        public async Task DisconnectAsync()
         {
-            return Task.CompletedTask;
+            // サービスからの切断と同じく、完了には時間がかかる
+            await Task.Delay(100);
         }
     }
 }
