@@ -411,7 +411,7 @@ namespace BouyomiDiscord
                 {
                     break;
                 }
-                if (client == null || client.ConnectionState == ConnectionState.Disconnected)
+                if (client.ConnectionState == ConnectionState.Disconnected)
                 {
                     break;
                 }
@@ -419,32 +419,26 @@ namespace BouyomiDiscord
             }
 
             count = 0;
-            if (client != null)
-            {
-                try { await client.LogoutAsync(); }
-                catch (Exception e) { System.Console.WriteLine(e.Message); }
+            try { await client.LogoutAsync(); }
+            catch (Exception e) { System.Console.WriteLine(e.Message); }
 
-                // Same 5-second limit for logout.
-                while (true)
+            // Same 5-second limit for logout.
+            while (true)
+            {
+                count++;
+                if (count > 500)
                 {
-                    count++;
-                    if (count > 500)
-                    {
-                        break;
-                    }
-                    if (client == null || client.LoginState == LoginState.LoggedOut)
-                    {
-                        break;
-                    }
-                    await Task.Delay(10);
+                    break;
                 }
+                if (client.LoginState == LoginState.LoggedOut)
+                {
+                    break;
+                }
+                await Task.Delay(10);
             }
 
-            if (client != null)
-            {
-                try { client.Dispose(); }
-                catch (Exception e) { System.Console.WriteLine(e.Message); }
-            }
+            try { client.Dispose(); }
+            catch (Exception e) { System.Console.WriteLine(e.Message); }
         }
 
         // LOGのイベント処理
