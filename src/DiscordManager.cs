@@ -320,7 +320,7 @@ namespace BouyomiDiscord
                             // are written.
                             for (int i = readByte; i < bufferBytes; i++)
                             {
-                                buffer[i] = (byte)0;
+                                buffer[i] = 0;
                             }
                         }
                         ao.Write(buffer, 0, buffer.Length);
