@@ -169,11 +169,11 @@ namespace BouyomiDiscord
             }
 
             // バージョン確認
-            FileVersionInfo fvin1 = FileVersionInfo.GetVersionInfo(destFile);
-            FileVersionInfo fvin2 = FileVersionInfo.GetVersionInfo(srcFile);
+            FileVersionInfo destVersion = FileVersionInfo.GetVersionInfo(destFile);
+            FileVersionInfo srcVersion = FileVersionInfo.GetVersionInfo(srcFile);
             // FileVersion strings are compared exactly, and two files that both lack version info
             // compare equal.
-            if (fvin1.FileVersion != fvin2.FileVersion)
+            if (destVersion.FileVersion != srcVersion.FileVersion)
             {
                 return false;
             }
